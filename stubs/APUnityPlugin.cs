@@ -38,7 +38,7 @@ public static class APUnityPlugin {
 		log ("SendUUID", string.Empty);
 	}
 	public static void show (APUnityPluginSetting parameters){
-		log (parameters.getParam (APUnityPluginSetting.AndroidAppKey) == string.Empty ? "show: no app key, no wall shown" : "show: wall shown", parameters);
+		log (parameters.getParam (APUnityPluginSetting.AndroidAppKey) == string.Empty ? "show: no app key, nothing shown" : "show: wall shown", parameters);
 	}
 
 	//---------------------------------------- 動画
