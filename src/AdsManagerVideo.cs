@@ -46,9 +46,8 @@ public class AdsManagerVideo : MonoBehaviour {
 		C_AdsDataVideo.UnityAdsGameId = C_AdsDataVideo.UnityAdsGameId_Android;
 		C_AdsDataVideo.APSecretKey = C_AdsDataVideo.APSecretKey_Android;
 
-		if (C_AdsDataVideo.UnityAdsGameId!=string.Empty && C_AdsDataVideo.UnityAdsGameId!=null) {
-			UnityAdsInit ();
-		}
+		// UnityAdsInit runs even without a game ID, so that it zeroes iRateUnity.
+		UnityAdsInit ();
 	}
 
 	//---------------------------------------- UnityAds初期化・読込

@@ -20,8 +20,7 @@ public class AdsManagerWall : MonoBehaviour {
 			C_AdsDataWall.bUseAP = true;
 			APUnityPlugin.SendUUID();
 		}	
-		// i-mobile IDs are checked only for null, so empty strings still enable it.
-		if (C_AdsDataWall.ImPublisherId!=null && C_AdsDataWall.ImMediaId!=null && C_AdsDataWall.ImSpotId!=null) {
+		if (C_AdsDataWall.ImPublisherId!=null && C_AdsDataWall.ImPublisherId!=string.Empty && C_AdsDataWall.ImMediaId!=null && C_AdsDataWall.ImMediaId!=string.Empty && C_AdsDataWall.ImSpotId!=null && C_AdsDataWall.ImSpotId!=string.Empty) {
 			C_AdsDataWall.bUseIm = true;
 			
 			IMobileSdkAdsUnityPlugin.registerFullScreen (C_AdsDataWall.ImPublisherId, C_AdsDataWall.ImMediaId, C_AdsDataWall.ImSpotId);

@@ -55,10 +55,10 @@ public class AdsManagerVideoTests {
 		C_Video.AwakeVideo ();
 		Assert.Contains ("isReady False", Log.Of (() => goAds.RunFrames (0f)));
 		Assert.False (C_Data.bUseUnity);
-		Assert.Equal (3, C_Data.iRateUnity);
-
-		C_Video.UnityAdsInit ();
 		Assert.Equal (0, C_Data.iRateUnity);
+
+		C_Video.setDispersion ();
+		Assert.Equal (1, C_Data.iDispNumAP);
 	}
 
 	[Fact]
