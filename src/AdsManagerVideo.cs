@@ -152,7 +152,7 @@ public class AdsManagerVideo : MonoBehaviour {
 	public void APPlay(){
 		// Only one AP run at a time. The flag is cleared by the play and end-card callbacks or
 		// when init gives up.
-		if (bIsAPExec==true || bIsAPExec==true) {
+		if (bIsAPExec==true) {
 			return;
 		}
 		bIsAPExec = true;
