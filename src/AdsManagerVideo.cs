@@ -3,7 +3,6 @@ using UnityEngine.Advertisements;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Security;
 
 
 /// <summary>
@@ -12,7 +11,6 @@ using System.Security;
 /// </summary>
 public class AdsManagerVideo : MonoBehaviour {
 
-	private GameObject goTmp;
 	private string ObjectName;
 
 	public AdsDataClass.AdsDataVideo C_AdsDataVideo = new AdsDataClass.AdsDataVideo();

@@ -7,7 +7,6 @@ using System;
 /// </summary>
 public class AdsManagerWall : MonoBehaviour {
 
-	private GameObject goTmp;
 	public int iWakkTargetNumInspector;
 	
 	public AdsDataClass.AdsDataWall C_AdsDataWall = new AdsDataClass.AdsDataWall();
