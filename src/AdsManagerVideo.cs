@@ -73,15 +73,14 @@ public class AdsManagerVideo : MonoBehaviour {
 			ShowOptions options = new ShowOptions();
 			options.pause = true;
 			options.resultCallback = result => {
-				// Results are matched by their enum names; any other result is ignored.
-				switch (result.ToString()){
-				case "Failed":
+				switch (result){
+				case ShowResult.Failed:
 					FailedUnityAds ();
 					break;
-				case "Skipped":
+				case ShowResult.Skipped:
 					SkippedUnityAds ();
 					break;
-				case "Finished":
+				case ShowResult.Finished:
 					FinishUnityAds ();
 					break;
 				}
