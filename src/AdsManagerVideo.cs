@@ -215,7 +215,7 @@ public class AdsManagerVideo : MonoBehaviour {
 		APUnityPlugin.OnTriggerClick(parameters, APVideoAdPlaySuccess, APVideoAdPlayFailure, APVideoAdEndcardClose, APVideoAdEndcardFailure);
 	}
 
-	// 動画広告再生処理が完了したらcallbackが呼ばれ、以下の処理が自動で呼ばれれます。
+	// 動画広告再生処理が完了したらcallbackが呼ばれ、以下の処理が自動で呼ばれます。
 	//--------動画広告再生成功-----
 	private void APVideoAdPlaySuccess(string responseText) {
 		bIsAPExec = false;
